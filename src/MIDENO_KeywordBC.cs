@@ -278,9 +278,6 @@ namespace MIDENO.Business.Components
            }
        }
 
-       /// <summary>
-       /// Unlike getDeptKeywordList, Country keeps its value here, even when it is "All".
-       /// </summary>
        public string exportDeptKeywordList(MIDENO_Keyword detail, string userid, string groupid)
        {
            try
@@ -297,7 +294,10 @@ namespace MIDENO.Business.Components
                        detail.DeptCode = "";
                    }
 
-                   
+                   if (detail.Country == "All")
+                   {
+                       detail.Country = "";
+                   }
                    if (detail.ShortCode == "All")
                    {
                        detail.ShortCode = "";
