@@ -20,7 +20,7 @@ namespace MIDENO.Business.Data
 
         public void session_Login(MIDENO_UserTrail trail)
         {
-            DB.Execute("INSERT INTO usersession (sessionid, userid, logintime, lastactive) VALUES ($1, $2, $3::timestamp, $3::timestamp)",
+            DB.Execute("INSERT INTO usersession (sessionid, userid, logintime) VALUES ($1, $2, $3::timestamp)",
                 trail.SessionID, trail.UserID, trail.LoginTime);
         }
 

@@ -41,7 +41,7 @@ namespace MIDENO.Business.Data
 
         private static DataTable distinct(string columns, string table, MIDENO_Report detail)
         {
-            return DB.Table("SELECT DISTINCT " + columns + " FROM " + table + " WHERE keyword <> '' AND ($1 IN ('', '-1') OR deptcode = $1) AND ($2 = '' OR shortcode = $2) ORDER BY " + columns,
+            return DB.Table("SELECT DISTINCT " + columns + " FROM " + table + " WHERE ($1 IN ('', '-1') OR deptcode = $1) AND ($2 = '' OR shortcode = $2) ORDER BY " + columns,
                 detail.DeptCode ?? "", detail.Shortcode ?? "");
         }
     }

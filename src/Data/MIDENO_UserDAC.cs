@@ -77,8 +77,8 @@ namespace MIDENO.Business.Data
                 UserID = dr["userid"].ToString(),
                 UserName = dr["username"].ToString(),
                 Password = dr["password"].ToString(),
-                GroupID = dr["groupid"].ToString(),
-                DeptCode = dr["deptcode"].ToString()
+                GroupID = dr["groupid"] as string,
+                DeptCode = dr["deptcode"] as string
             };
         }
     }
