@@ -107,7 +107,7 @@ namespace MIDENO.Tests
             audit.registerEdit(ref trail);
 
             MIDENO_AuditLogBC bc = new MIDENO_AuditLogBC();
-            string today = DateTime.Now.ToString("yyyy-MM-dd"), tomorrow = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd");
+            string today = trail.LoginTime.Substring(0, 10), tomorrow = DateTime.Parse(today).AddDays(1).ToString("yyyy-MM-dd");
             Assert.Equal(new[] { trail.SessionID }, TestDb.Column(bc.RetrieveAuditLog(new MIDENO_AuditLog { UserID = user, StartDate = today, EndDate = today }).Tables[0]));
             Assert.Empty(bc.RetrieveAuditLog(new MIDENO_AuditLog { UserID = user, StartDate = tomorrow, EndDate = "" }).Tables[0].Rows);
 
