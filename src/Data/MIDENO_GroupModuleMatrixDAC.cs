@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.Transactions;
 using Business.Entities;
@@ -47,7 +48,7 @@ namespace MIDENO.Business.Data
                 {
                     DB.Execute("INSERT INTO groupmodule (groupid, moduleid, canread, canwrite) VALUES ($1, $2, $3, $4) " +
                         "ON CONFLICT (groupid, moduleid) DO UPDATE SET canread = $3, canwrite = $4",
-                        dr["groupid"].ToString(), System.Convert.ToInt32(dr["moduleid"]), System.Convert.ToBoolean(dr["canread"]), System.Convert.ToBoolean(dr["canwrite"]));
+                        dr["groupid"].ToString(), Convert.ToInt32(dr["moduleid"]), Convert.ToBoolean(dr["canread"]), Convert.ToBoolean(dr["canwrite"]));
                 }
                 scope.Complete();
             }
