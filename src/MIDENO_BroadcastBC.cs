@@ -67,11 +67,11 @@ namespace MIDENO.Business.Components
                 }
 
                 broadcastdac.broadcast_Update(detail);
-                // Phone rows are always deleted, but re-inserted only when the method is "phone".
-                // Unlike insert, "3" is not matched here.
+                // Phone rows are always deleted, and re-inserted when the method is "phone" or "3",
+                // as on insert.
                 broadcastdac.broadcastPhone_Delete(detail.EventID);
 
-                if (detail.BroadcastMethod == "phone")
+                if (detail.BroadcastMethod == "phone" || detail.BroadcastMethod == "3")
                 {
                     string[] PhoneNoList = detail.PhoneNoList.Split(',');
                     foreach (string phoneNo in PhoneNoList)
@@ -242,12 +242,15 @@ namespace MIDENO.Business.Components
             // The resend runs only after a log row exists, so every attempt can be updated
             // afterwards.
             System.Net.WebRequest request = System.Net.WebRequest.Create(resendUrl);
-            System.IO.Stream sData = request.GetResponse().GetResponseStream();
-            System.IO.StreamReader sReader = new System.IO.StreamReader(sData);
-            string sResult = sReader.ReadToEnd().ToString();
+            string sResult;
+            using (System.Net.WebResponse response = request.GetResponse())
+            using (System.IO.StreamReader sReader = new System.IO.StreamReader(response.GetResponseStream()))
+            {
+                sResult = sReader.ReadToEnd().ToString();
+            }
 
             // A reply with fewer than three parts is treated as failed and logged as an exception.
-            // The else branch reads indices 3 to 5, so a three- to five-part reply throws there.
+            // The else branch reads indices 3 to 5 only when the reply holds them.
             if (sResult.Split(',').Length < 3)
             {
                 param.MTID = "0";
@@ -260,14 +263,15 @@ namespace MIDENO.Business.Components
             {
                 param.MTID = sResult.Split(',')[1].Trim();
                 param.Status = sResult.Split(',')[2].Trim();
-                param.TelcoID = sResult.Split(',')[3].Trim();
+                if (sResult.Split(',').Length > 3)
+                    param.TelcoID = sResult.Split(',')[3].Trim();
 
                 byte intop = 0;
                 byte smscount = 0;
 
-                if (!byte.TryParse(sResult.Split(',')[4], out intop))
+                if (sResult.Split(',').Length < 5 || !byte.TryParse(sResult.Split(',')[4], out intop))
                     intop = 0;
-                if (!byte.TryParse(sResult.Split(',')[5], out smscount))
+                if (sResult.Split(',').Length < 6 || !byte.TryParse(sResult.Split(',')[5], out smscount))
                     smscount = 0;
 
                 param.IntOp = intop;   

@@ -87,16 +87,16 @@ namespace MIDENO.Business.Components
            }
            else
            {
-               // Fields 1 to 5 are read by position; a reply with three to five fields makes the
-               // index for fields 3 to 5 throw.
+               // Fields 1 to 5 are read by position; fields 3 to 5 only when the reply holds them.
                param.MTID = result.Split(',')[1].Trim();
                param.Status = result.Split(',')[2].Trim();
-               param.TelcoID = result.Split(',')[3].Trim();
+               if (result.Split(',').Length > 3)
+                   param.TelcoID = result.Split(',')[3].Trim();
                byte byInt = 0, smsCount = 0;
-               // A non-numeric or out-of-byte-range value such as "300" falls back to 0.
-               if (!byte.TryParse(result.Split(',')[4], out byInt))
+               // A missing, non-numeric or out-of-byte-range value such as "300" falls back to 0.
+               if (result.Split(',').Length < 5 || !byte.TryParse(result.Split(',')[4], out byInt))
                    byInt = 0;
-               if (!byte.TryParse(result.Split(',')[5], out smsCount))
+               if (result.Split(',').Length < 6 || !byte.TryParse(result.Split(',')[5], out smsCount))
                    smsCount = 0;
                param.IntOp = byInt;
                param.SMSCount = smsCount;
@@ -119,12 +119,10 @@ namespace MIDENO.Business.Components
        /// </returns>
        public string ValidateParam(MIDENO_PushAPI param)
        {
-           // ShortCode is compared with an empty string only, so a null ShortCode passes this
-           // check.
            if (string.IsNullOrEmpty(param.UserID) ||
                string.IsNullOrEmpty(param.Password) ||
                string.IsNullOrEmpty(param.Msisdn) ||
-               param.ShortCode == string.Empty ||
+               string.IsNullOrEmpty(param.ShortCode) ||
                string.IsNullOrEmpty(param.Text) ||
                string.IsNullOrEmpty(param.Type) ||
                string.IsNullOrEmpty(param.CampaignID) ||
@@ -200,11 +198,12 @@ namespace MIDENO.Business.Components
                HttpWebRequest wrGETURL;
                wrGETURL = (HttpWebRequest)WebRequest.Create(url);
 
-               // The response and reader are never disposed, and any HTTP failure propagates to
-               // ProcessBulkSMS after its log row has been written.
-               Stream objStream = wrGETURL.GetResponse().GetResponseStream();
-               StreamReader objReader = new StreamReader(objStream);
-               return objReader.ReadToEnd();
+               // Any HTTP failure propagates to ProcessBulkSMS after its log row has been written.
+               using (WebResponse objResponse = wrGETURL.GetResponse())
+               using (StreamReader objReader = new StreamReader(objResponse.GetResponseStream()))
+               {
+                   return objReader.ReadToEnd();
+               }
            }
            catch (Exception ex)
            {

@@ -1,5 +1,9 @@
 using System;
+using System.Configuration;
 using System.Data;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
 using Business.Entities;
 using MIDENO.Business.Components;
 using MIDENO.Business.Data;
@@ -101,6 +105,37 @@ namespace MIDENO.Tests
             Assert.Equal("gwuser2", request.UserID);
             DataTable log = DB.Table("SELECT keyword, status, mtid, telcoid, intop, smscount FROM bulklog WHERE campaignid = $1", campaign);
             Assert.Equal(new object[] { "GO", "OK", reply[1], "1", (short)0, (short)1 }, log.Rows[0].ItemArray);
+        }
+
+        [Fact]
+        public void ReplyWithoutTelcoFieldsIsStillLogged()
+        {
+            string dept = TestDb.Department(), campaign = TestDb.Unique("c");
+            MIDENO_PushAPI request = Request(dept, "S", campaign, "");
+            string mesapi = ConfigurationManager.AppSettings["MESAPI"];
+            using (HttpListener gateway = new HttpListener())
+            {
+                gateway.Prefixes.Add("http://127.0.0.1:5082/");
+                gateway.Start();
+                Task.Run(() =>
+                {
+                    HttpListenerContext ctx = gateway.GetContext();
+                    byte[] body = Encoding.UTF8.GetBytes(request.Msisdn + ",77,OK");
+                    ctx.Response.OutputStream.Write(body, 0, body.Length);
+                    ctx.Response.Close();
+                });
+                ConfigurationManager.AppSettings.Set("MESAPI", "http://127.0.0.1:5082/mes");
+                try
+                {
+                    Assert.Equal(request.Msisdn + ",77,OK", new MIDENO_PushAPIBC().ProcessBulkSMS(request));
+                }
+                finally
+                {
+                    ConfigurationManager.AppSettings.Set("MESAPI", mesapi);
+                }
+            }
+            DataTable log = DB.Table("SELECT status, mtid, telcoid, intop, smscount FROM bulklog WHERE campaignid = $1", campaign);
+            Assert.Equal(new object[] { "OK", "77", DBNull.Value, (short)0, (short)0 }, log.Rows[0].ItemArray);
         }
 
         [Fact]

@@ -37,6 +37,10 @@ namespace MIDENO.Tests
             Assert.Contains("60333", csv);
             Assert.DoesNotContain("F.zip", csv);
             Assert.Empty(bc.getEventList(web, true).Rows);
+            loaded.BroadcastMethod = "3";
+            loaded.PhoneNoList = "60555";
+            bc.Update_BroadcastEvent(loaded);
+            Assert.Equal("60555", bc.getEventList(web, false).Rows[0]["phone"]);
 
             MIDENO_Broadcast due = bc.Insert_BroadcastEvent(new MIDENO_Broadcast { BroadcastMethod = "3", PhoneNoList = "60444", BroadcastTime = "2001-01-01 00:00:00", DepartmentCode = dept });
             Assert.False(bc.getBroadcastDetail(ref due));
