@@ -11,14 +11,14 @@ namespace MIDENO.Business.Components
         /// <summary>
         /// One whitelist data-access instance is shared by all calls.
         /// </summary>
-        private MIDENO_WhitelistDAC blockNoDAC = new MIDENO_WhitelistDAC();
+        private MIDENO_WhitelistDAC whitelistDAC = new MIDENO_WhitelistDAC();
 
         public int insertWhiteList(MIDENO_Whitelist phoneDetail)
         {
             try
             {
 
-                return blockNoDAC.Whitelist_Insert(phoneDetail);
+                return whitelistDAC.Whitelist_Insert(phoneDetail);
             }
             catch (Exception ex)
             {
@@ -30,7 +30,7 @@ namespace MIDENO.Business.Components
         {
             try
             {
-                blockNoDAC.Whitelist_Edit(phoneDetail);
+                whitelistDAC.Whitelist_Edit(phoneDetail);
             }
             catch (Exception ex)
             {
@@ -42,7 +42,7 @@ namespace MIDENO.Business.Components
         {
             try
             {
-                DataSet ds = blockNoDAC.Whitelist_Select(phoneDetail);
+                DataSet ds = whitelistDAC.Whitelist_Select(phoneDetail);
                 return ds;
             }
             catch (Exception ex)
@@ -55,7 +55,7 @@ namespace MIDENO.Business.Components
         {
             try
             {
-                return blockNoDAC.Whitelist_Delete(ID);
+                return whitelistDAC.Whitelist_Delete(ID);
             }
             catch (Exception ex)
             {
@@ -70,7 +70,7 @@ namespace MIDENO.Business.Components
         {
             try
             {
-                return blockNoDAC.Whitelist_DeleteItems(IDs);
+                return whitelistDAC.Whitelist_DeleteItems(IDs);
             }
             catch (Exception ex)
             {
@@ -86,7 +86,7 @@ namespace MIDENO.Business.Components
         {
             try
             {
-                return blockNoDAC.Whitelist_Unique(msisdn, id);
+                return whitelistDAC.Whitelist_Unique(msisdn, id);
             }
             catch (Exception ex)
             {
