@@ -19,22 +19,20 @@ namespace MIDENO.Business.Components
         {
             try
             {
-                Converter CN = new Converter();
-                MIDENO_Broadcast NetDetail = new MIDENO_Broadcast();
-                NetDetail = broadcastdac.broadcast_Insert(broadcastDetail);
+                MIDENO_Broadcast insertedDetail = broadcastdac.broadcast_Insert(broadcastDetail);
 
 
                 // Phone numbers are stored only when the method is "phone" or "3". Each
                 // comma-separated entry becomes its own row, including empty entries.
-                if (NetDetail.BroadcastMethod == "phone" || NetDetail.BroadcastMethod == "3")
+                if (insertedDetail.BroadcastMethod == "phone" || insertedDetail.BroadcastMethod == "3")
                 {
-                    string[] PhoneNoList = NetDetail.PhoneNoList.Split(',');
+                    string[] PhoneNoList = insertedDetail.PhoneNoList.Split(',');
                     foreach (string phoneNo in PhoneNoList)
                     {
-                        broadcastdac.broadcastNo_Insert(NetDetail.EventID, phoneNo);
+                        broadcastdac.broadcastNo_Insert(insertedDetail.EventID, phoneNo);
                     }
                 }
-                return NetDetail;
+                return insertedDetail;
             }
             catch (Exception ex)
             {
@@ -53,10 +51,7 @@ namespace MIDENO.Business.Components
             {
                 String newName = "";
                 int num = 0;
-                MIDENO_Broadcast detail = new MIDENO_Broadcast();
-                Converter CN = new Converter();
-
-                detail = broadcastDetail;
+                MIDENO_Broadcast detail = broadcastDetail;
                 if (!broadcastDetail.NewFileName.Contains("_"))
                     detail.NewFileName = broadcastDetail.NewFileName.Replace(".zip", "_1.zip");
                 else
@@ -102,12 +97,9 @@ namespace MIDENO.Business.Components
         {
             try
             {
-                MIDENO_Broadcast Detail = new MIDENO_Broadcast();
-                DataTable dt = new DataTable();
-
                 if (broadcastdac.boolTime_Select(broadcastDetail.EventID) == false)
                 {
-                    dt = broadcastdac.broadcastDetail_Select(broadcastDetail.EventID);
+                    DataTable dt = broadcastdac.broadcastDetail_Select(broadcastDetail.EventID);
 
                     // Phone numbers are loaded only when broadcastType is "1".
                     if (dt.Rows[0]["broadcastType"].ToString() == "1")
@@ -147,8 +139,7 @@ namespace MIDENO.Business.Components
         {
             try
             {
-                DataTable dt = new DataTable();
-                dt = broadcastdac.broadcastEvent_Select(broadcastDetail, critical);
+                DataTable dt = broadcastdac.broadcastEvent_Select(broadcastDetail, critical);
 
                 //get phone list
                 if (broadcastDetail.BroadcastMethod == "web")
@@ -175,8 +166,7 @@ namespace MIDENO.Business.Components
             try
             {
 
-                DataTable dt = new DataTable();
-                dt = broadcastdac.broadcastEvent_Select(broadcastDetail, critical);
+                DataTable dt = broadcastdac.broadcastEvent_Select(broadcastDetail, critical);
 
                 //get phone list
                 if (broadcastDetail.BroadcastMethod == "web")
@@ -246,7 +236,7 @@ namespace MIDENO.Business.Components
             using (System.Net.WebResponse response = request.GetResponse())
             using (System.IO.StreamReader sReader = new System.IO.StreamReader(response.GetResponseStream()))
             {
-                sResult = sReader.ReadToEnd().ToString();
+                sResult = sReader.ReadToEnd();
             }
 
             // A reply with fewer than three parts is treated as failed and logged as an exception.
