@@ -32,7 +32,6 @@ namespace MIDENO.Business.Components
            // A missing "retryNo" setting converts to 0, which still allows one insert attempt.
            int retryNo = Convert.ToInt32(ConfigurationManager.AppSettings["retryNo"]);
 
-           MIDENO_PushAPIDAC udac = new MIDENO_PushAPIDAC();
            Int32 logID = 0;
            String result = "";
            MIDENO_PushAPIDAC midenoAPIDac = new MIDENO_PushAPIDAC();
@@ -54,7 +53,7 @@ namespace MIDENO.Business.Components
            // false to InsertBulkLog.
            while (retryNo >= 0)
            {
-               logID = udac.InsertBulkLog(param, (retryNo > 0 ? true : false));
+               logID = midenoAPIDac.InsertBulkLog(param, retryNo > 0);
                if (logID != 0)
                    break;
 
@@ -83,7 +82,7 @@ namespace MIDENO.Business.Components
                param.MTID = "0";
                param.Status = result;
                result = ",," + result;
-               udac.insBulkExceptionLog(param);
+               midenoAPIDac.insBulkExceptionLog(param);
            }
            else
            {
@@ -92,16 +91,16 @@ namespace MIDENO.Business.Components
                param.Status = result.Split(',')[2].Trim();
                if (result.Split(',').Length > 3)
                    param.TelcoID = result.Split(',')[3].Trim();
-               byte byInt = 0, smsCount = 0;
+               byte intOp = 0, smsCount = 0;
                // A missing, non-numeric or out-of-byte-range value such as "300" falls back to 0.
-               if (result.Split(',').Length < 5 || !byte.TryParse(result.Split(',')[4], out byInt))
-                   byInt = 0;
+               if (result.Split(',').Length < 5 || !byte.TryParse(result.Split(',')[4], out intOp))
+                   intOp = 0;
                if (result.Split(',').Length < 6 || !byte.TryParse(result.Split(',')[5], out smsCount))
                    smsCount = 0;
-               param.IntOp = byInt;
+               param.IntOp = intOp;
                param.SMSCount = smsCount;
            }
-           udac.UpdateBulkLog(param, logID);
+           midenoAPIDac.UpdateBulkLog(param, logID);
 
 
            return result;
@@ -130,13 +129,10 @@ namespace MIDENO.Business.Components
            {
                return "400";
            }
-           string userName = param.UserID;
-           string passWord = param.Password;
-
            MIDENO_PushAPIDAC midenoAPIDac = new MIDENO_PushAPIDAC();
 
 
-           if (!midenoAPIDac.getMIDENOUserPass(userName, passWord))
+           if (!midenoAPIDac.getMIDENOUserPass(param.UserID, param.Password))
            {
                return "401";
            }
@@ -195,8 +191,7 @@ namespace MIDENO.Business.Components
                             "&text=" + System.Web.HttpUtility.UrlEncode(param.Text) +
                             "&to=" + System.Web.HttpUtility.UrlEncode(param.Msisdn) +
                             "&link=" + ConfigurationManager.AppSettings["link"];
-               HttpWebRequest wrGETURL;
-               wrGETURL = (HttpWebRequest)WebRequest.Create(url);
+               WebRequest wrGETURL = WebRequest.Create(url);
 
                // Any HTTP failure propagates to ProcessBulkSMS after its log row has been written.
                using (WebResponse objResponse = wrGETURL.GetResponse())
