@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Business.Entities;
 using MIDENO.Business.Data;
-using MIDENO.Business.Components;
 
 namespace MIDENO.Business.Components
 {

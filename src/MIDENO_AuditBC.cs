@@ -174,13 +174,11 @@ namespace MIDENO.Business.Components
         {
             try
             {
-                MIDENO_AuditBC logBC = new MIDENO_AuditBC();
-
                 userTrail.ActionName = action;
                 userTrail.ActionDate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                 userTrail.RequiredID = involvedID;
 
-                logBC.InsertAction(userTrail);
+                InsertAction(userTrail);
                 userTrail.resetTrail();
             }
             catch (Exception ex)
@@ -196,12 +194,10 @@ namespace MIDENO.Business.Components
         {
             try
             {
-                MIDENO_AuditBC logBC = new MIDENO_AuditBC();
-
                 userTrail.ActionName = "Edit";
                 userTrail.ActionDate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 
-                logBC.InsertAction(userTrail);
+                InsertAction(userTrail);
                 userTrail.resetTrail();
             }
             catch (Exception ex)

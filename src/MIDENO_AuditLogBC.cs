@@ -34,9 +34,7 @@ namespace MIDENO.Business.Components
         {
             try
             {
-                DataTable dt = new DataTable();
-
-                dt = auditLogDAC.UserDetail_Select(detail);
+                DataTable dt = auditLogDAC.UserDetail_Select(detail);
 
                 detail.UserID = dt.Rows[0]["userID"].ToString();
                 detail.StartDate = dt.Rows[0]["loginDate"].ToString();
@@ -55,19 +53,11 @@ namespace MIDENO.Business.Components
         {
             try
             {
-                DataTable dt = new DataTable();
-
-                string str_before = "";
-                string str_after = "";
-
-                dt = auditLogDAC.UserSession_Select(detail);
+                DataTable dt = auditLogDAC.UserSession_Select(detail);
                 foreach (DataRow dr in dt.Rows)
                 {
-                    str_before = dr["Old Value"].ToString();
-                    dr["Old Value"] = str_before.Replace(",", "\n");
-
-                    str_after = dr["New Value"].ToString();
-                    dr["New Value"] = str_after.Replace(",", "\n");
+                    dr["Old Value"] = dr["Old Value"].ToString().Replace(",", "\n");
+                    dr["New Value"] = dr["New Value"].ToString().Replace(",", "\n");
                 }
 
                 return dt;
@@ -87,19 +77,11 @@ namespace MIDENO.Business.Components
         {
             try
             {
-                DataTable dt = new DataTable();
-
-                string str_before = "";
-                string str_after = "";
-
-                dt = auditLogDAC.UserSession_Select(detail);
+                DataTable dt = auditLogDAC.UserSession_Select(detail);
                 foreach (DataRow dr in dt.Rows)
                 {
-                    str_before = dr["Old Value"].ToString();
-                    dr["Old Value"] = str_before.Replace(",", "\n");
-
-                    str_after = dr["New Value"].ToString();
-                    dr["New Value"] = str_after.Replace(",", "\n");
+                    dr["Old Value"] = dr["Old Value"].ToString().Replace(",", "\n");
+                    dr["New Value"] = dr["New Value"].ToString().Replace(",", "\n");
                 }
 
                 return new CommonBC().ExportFile("AuditDetail", dt, "");

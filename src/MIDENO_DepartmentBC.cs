@@ -161,14 +161,12 @@ namespace MIDENO.Business.Components
         {
             try
             {
-                DataTable dt = new DataTable();
-
                 if (departDetail.DepartCode == "All")
                     departDetail.DepartCode = "";
                 if (departDetail.DepartName == "All")
                     departDetail.DepartName = "";
 
-                dt = getDeptList(departDetail);
+                DataTable dt = getDeptList(departDetail);
 
                 return new CommonBC().ExportFile("DepartmentListing", dt, "");
             }

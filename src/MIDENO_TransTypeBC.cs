@@ -42,14 +42,13 @@ namespace MIDENO.Business.Components
                 }
 
                 DataTable dt = dac.Select(transTypeName, apiType, DeptID);
-                List<MIDENO_Department> involveDepts = new List<MIDENO_Department>();
 
                 // Runs one department query per row, filling the "Department" column with codes
                 // joined by commas, e.g. "D01,D02".
                 foreach (DataRow dr in dt.Rows)
                 {
-                    involveDepts = dac.SelectInvolvedDepartments(Convert.ToInt32(dr["ID"]));
-                    dr["Department"] = string.Join(",", involveDepts.Select(d => d.DepartCode).ToArray());
+                    List<MIDENO_Department> involveDepts = dac.SelectInvolvedDepartments(Convert.ToInt32(dr["ID"]));
+                    dr["Department"] = string.Join(",", involveDepts.Select(d => d.DepartCode));
                 }
 
                 return dt;
@@ -158,15 +157,13 @@ namespace MIDENO.Business.Components
         {
             try
             {
-                DataTable result = new DataTable();
-
-                result = getTransTypeList(transTypeName, apiType, groupID, DeptID);
+                DataTable result = getTransTypeList(transTypeName, apiType, groupID, DeptID);
              
                     // The internal ID column is dropped before export; the Department column built
                     // in getTransTypeList stays.
                     result.Columns.Remove("ID");
 
-                    Common.Business.Components.CommonBC commonBC = new Common.Business.Components.CommonBC();
+                    CommonBC commonBC = new CommonBC();
 
                     // The file name carries the current date as ddMMyyyy, e.g. "Trans_05032024".
                     return commonBC.ExportFileWithNoAppendedDate("Trans_" + DateTime.Now.ToString("ddMMyyyy"), result, "");
