@@ -19,12 +19,7 @@ namespace MIDENO.Business.Components
        {
            try
            {
-               DataTable dt = new DataTable();
-
-               dt = keywordDAC.GetCountry();
-
-               return dt;
-
+               return keywordDAC.GetCountry();
            }
            catch (Exception ex)
            {
@@ -38,14 +33,9 @@ namespace MIDENO.Business.Components
        {
            try
            {
-               DataTable dt = new DataTable();
-
                // The country is passed through unchanged, so "All" is not mapped to an empty
                // filter here.
-               dt = keywordDAC.keyword_genAvailShortCodeList(country);
-
-               return dt;
-
+               return keywordDAC.keyword_genAvailShortCodeList(country);
            }
            catch (Exception ex)
            {
@@ -57,12 +47,7 @@ namespace MIDENO.Business.Components
        {
            try
            {
-               DataTable dt = new DataTable();
-
-               dt = keywordDAC.keyword_genAvailKeywordList(detail);
-
-               return dt;
-
+               return keywordDAC.keyword_genAvailKeywordList(detail);
            }
            catch (Exception ex)
            {
@@ -74,12 +59,7 @@ namespace MIDENO.Business.Components
        {
            try
            {
-               DataTable dt = new DataTable();
-
-               dt = keywordDAC.keyword_genEditlKeywordList(detail);
-
-               return dt;
-
+               return keywordDAC.keyword_genEditlKeywordList(detail);
            }
            catch (Exception ex)
            {
@@ -98,7 +78,6 @@ namespace MIDENO.Business.Components
            {
 
                return keywordDAC.keyword_checkDuplicated(detail);
-
            }
            catch (Exception ex)
            {
@@ -136,7 +115,7 @@ namespace MIDENO.Business.Components
        {
            try
            {
-               DataTable dt = new DataTable();
+               DataTable dt;
 
                // Group "3" is limited to its own user's departments; every other group gets the
                // empty user id, which the DAC receives as no user filter.
@@ -164,11 +143,7 @@ namespace MIDENO.Business.Components
        {
            try
            {
-               DataTable dt = new DataTable();
-
-               dt = keywordDAC.keyword_genAvailShortCodeList(country);
-
-               return dt;
+               return keywordDAC.keyword_genAvailShortCodeList(country);
            }
            catch (Exception ex)
            {
@@ -188,11 +163,7 @@ namespace MIDENO.Business.Components
                    shortcode = "";
                }
 
-               DataTable dt = new DataTable();
-
-               dt = keywordDAC.keyword_genKeywordList(shortcode);
-
-               return dt;
+               return keywordDAC.keyword_genKeywordList(shortcode);
            }
            catch (Exception ex)
            {
@@ -204,7 +175,7 @@ namespace MIDENO.Business.Components
        {
            try
            {
-               DataTable dt = new DataTable();
+               DataTable dt;
 
                // Groups "1", "2" and "13" see keywords for all departments; any other group is
                // limited to one department code.
@@ -270,7 +241,6 @@ namespace MIDENO.Business.Components
                }
                else
                    return keywordDAC.keyword_DeptKeywordList(detail, true, string.Empty);
-
            }
            catch (Exception ex)
            {
