@@ -95,8 +95,9 @@ namespace MIDENO.Business.Components
                 MIDENO_APIDAC dac = new MIDENO_APIDAC();
 
                 string category = dac.getCategoryFromShortCode(apiParam.Shortcode);
-                // Convert.ToByte throws on a null or non-numeric category, and control then goes
-                // straight to the log. The URL lookup therefore runs before the category checks.
+                // The URL lookup runs before the category checks. Convert.ToByte throws on a
+                // non-numeric category, and control then goes straight to the log; a null category
+                // converts to 0.
                 string apiURL = ((Business.Configurations.MCPSectionHandler)ConfigurationManager.GetSection("MCPAPIConfig")).GetAPIURL(Convert.ToByte(category));
 
                 // With a category other than 1, 2 or 3 no push is made. result stays empty, so
