@@ -18,7 +18,7 @@ namespace MIDENO.Business.Components
         {
             try
             {
-                return auditLogDAC.RetireveData_simple(auditLog);
+                return auditLogDAC.RetrieveData_simple(auditLog);
             }
             catch (Exception ex)
             {

@@ -59,7 +59,7 @@ namespace MIDENO.Business.Components
        {
            try
            {
-               return keywordDAC.keyword_genEditlKeywordList(detail);
+               return keywordDAC.keyword_genEditKeywordList(detail);
            }
            catch (Exception ex)
            {

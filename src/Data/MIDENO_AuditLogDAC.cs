@@ -11,7 +11,7 @@ namespace MIDENO.Business.Data
         /// Sessions of the user that began between the two dates ("yyyy-MM-dd", both included);
         /// an empty user or date is no filter.
         /// </summary>
-        public DataSet RetireveData_simple(MIDENO_AuditLog auditLog)
+        public DataSet RetrieveData_simple(MIDENO_AuditLog auditLog)
         {
             return DB.Set("SELECT sessionid, userid, to_char(logintime, " + time + ") AS \"loginDate\", to_char(logouttime, " + time + ") AS \"logoutDate\" FROM usersession " +
                 "WHERE ($1 = '' OR userid = $1) AND logintime >= COALESCE(NULLIF($2, '')::date, '-infinity') AND logintime < COALESCE(NULLIF($3, '')::date + 1, 'infinity') ORDER BY logintime DESC",

@@ -33,7 +33,7 @@ namespace MIDENO.Business.Data
         /// <summary>
         /// The department's assignments, to be edited.
         /// </summary>
-        public DataTable keyword_genEditlKeywordList(MIDENO_Keyword detail)
+        public DataTable keyword_genEditKeywordList(MIDENO_Keyword detail)
         {
             return DB.Table(listing + "AND k.deptcode = $1 ORDER BY k.shortcode, k.keyword", detail.DeptCode);
         }
