@@ -12,8 +12,8 @@ using Xunit;
 namespace MIDENO.Tests
 {
     /// <summary>
-    /// Reference rows that no job creates, unique names, so the tests run in any order on one database, and the gateway stand-in
-    /// that the sending jobs talk to (127.0.0.1:5081, as App.config says).
+    /// Reference rows that no component creates, unique names, so the tests run in any order on one database, and the gateway stand-in
+    /// that the sending components talk to (127.0.0.1:5081, as App.config says).
     /// </summary>
     static class TestDb
     {
