@@ -239,9 +239,11 @@ namespace MIDENO.Business.Components
                 sResult = sReader.ReadToEnd();
             }
 
+            string[] fields = sResult.Split(',');
+
             // A reply with fewer than three parts is treated as failed and logged as an exception.
             // The else branch reads indices 3 to 5 only when the reply holds them.
-            if (sResult.Split(',').Length < 3)
+            if (fields.Length < 3)
             {
                 param.MTID = "0";
                 param.Status = sResult;
@@ -251,17 +253,17 @@ namespace MIDENO.Business.Components
             }
             else
             {
-                param.MTID = sResult.Split(',')[1].Trim();
-                param.Status = sResult.Split(',')[2].Trim();
-                if (sResult.Split(',').Length > 3)
-                    param.TelcoID = sResult.Split(',')[3].Trim();
+                param.MTID = fields[1].Trim();
+                param.Status = fields[2].Trim();
+                if (fields.Length > 3)
+                    param.TelcoID = fields[3].Trim();
 
                 byte intop = 0;
                 byte smscount = 0;
 
-                if (sResult.Split(',').Length < 5 || !byte.TryParse(sResult.Split(',')[4], out intop))
+                if (fields.Length < 5 || !byte.TryParse(fields[4], out intop))
                     intop = 0;
-                if (sResult.Split(',').Length < 6 || !byte.TryParse(sResult.Split(',')[5], out smscount))
+                if (fields.Length < 6 || !byte.TryParse(fields[5], out smscount))
                     smscount = 0;
 
                 param.IntOp = intop;   

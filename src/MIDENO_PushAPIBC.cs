@@ -74,10 +74,11 @@ namespace MIDENO.Business.Components
 
 
            result = GenMESLink(param);
+           string[] fields = result.Split(',');
 
            // A reply with fewer than three comma-separated fields is treated as a gateway error
            // and stored with MTID "0".
-           if (result.Split(',').Length < 3)
+           if (fields.Length < 3)
            {
                param.MTID = "0";
                param.Status = result;
@@ -87,15 +88,15 @@ namespace MIDENO.Business.Components
            else
            {
                // Fields 1 to 5 are read by position; fields 3 to 5 only when the reply holds them.
-               param.MTID = result.Split(',')[1].Trim();
-               param.Status = result.Split(',')[2].Trim();
-               if (result.Split(',').Length > 3)
-                   param.TelcoID = result.Split(',')[3].Trim();
+               param.MTID = fields[1].Trim();
+               param.Status = fields[2].Trim();
+               if (fields.Length > 3)
+                   param.TelcoID = fields[3].Trim();
                byte intOp = 0, smsCount = 0;
                // A missing, non-numeric or out-of-byte-range value such as "300" falls back to 0.
-               if (result.Split(',').Length < 5 || !byte.TryParse(result.Split(',')[4], out intOp))
+               if (fields.Length < 5 || !byte.TryParse(fields[4], out intOp))
                    intOp = 0;
-               if (result.Split(',').Length < 6 || !byte.TryParse(result.Split(',')[5], out smsCount))
+               if (fields.Length < 6 || !byte.TryParse(fields[5], out smsCount))
                    smsCount = 0;
                param.IntOp = intOp;
                param.SMSCount = smsCount;
